@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Menu.Remix;
 using RWCustom;
 
 namespace Peppino;

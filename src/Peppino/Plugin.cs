@@ -1,9 +1,6 @@
 using BepInEx;
 using Grapejuice;
 using Menu;
-using Menu.Remix.MixedUI;
-using MoreSlugcats;
-using Noise;
 using PeppinoCWTCat;
 using RWCustom;
 using System;
