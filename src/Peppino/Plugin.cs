@@ -390,9 +390,9 @@ namespace Peppino
                     if (cat.attackcooldown <= 0) {
                         Creature Creature = otherObject as Creature;
                         if (!Creature.dead) {
-                            // Slam damage scales with vertical speed; at the slam speed of -17.5
-                            // this is -7, so damage and stun come out negative.
-                            float yysped = self.mainBodyChunk.vel.y / 2.5f;
+                            // Slam damage scales with the downward speed; at the slam speed of
+                            // -17.5 this is 7.
+                            float yysped = -self.mainBodyChunk.vel.y / 2.5f;
                             cat.attackcooldown = 15;
                             self.room.ScreenMovement(null, self.mainBodyChunk.vel, 1.5f);
                             Creature.Violence(self.bodyChunks[myChunk], new Vector2(self.mainBodyChunk.vel.x * 1.5f, 15f), ((PhysicalObject)Creature).bodyChunks[otherChunk], (PhysicalObject.Appendage.Pos)null, Creature.DamageType.Blunt, 0.65f * yysped, 45f * yysped);
@@ -539,6 +539,7 @@ namespace Peppino
                                     if (self.animation != Player.AnimationIndex.Roll) self.animation = Player.AnimationIndex.Roll;
                                 } else {
                                     self.mainBodyChunk.vel.y = -17.5f; // Slam
+                                    cat.groundslamming = true;
                                 }
                             } else {
                                 if (self.animation == Player.AnimationIndex.Roll) self.animation = Player.AnimationIndex.None;
