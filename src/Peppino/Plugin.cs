@@ -200,8 +200,8 @@ namespace Peppino
             if (self.player.GetCat().IsYourSlugcat)
             {
                 var cat = self.player.GetCat();
-                // tauntCounter never reaches 20 in Player_Taunt since it resets at 16, so the
-                // show-again branch runs only if the counter is set to 20 elsewhere.
+                // The sprites are hidden while the taunt runs and shown again once it is over
+                // (Player_Taunt resets tauntCounter to 0).
                 if (cat.taunting && cat.tauntCounter < 20)
                 {
                     foreach (FSprite fsprite in sLeaser.sprites)
@@ -213,7 +213,7 @@ namespace Peppino
                     }
                 } else
                 {
-                    if (cat.tauntCounter == 20)
+                    if (cat.tauntCounter == 0)
                     {
                         foreach (FSprite fsprite in sLeaser.sprites)
                         {
