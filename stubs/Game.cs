@@ -58,7 +58,7 @@ public class SoundID
     public static readonly List<string> values = new List<string>();
     public readonly string value;
 
-    public SoundID(string value, bool register = false)
+    public SoundID(string value, bool register)
     {
         this.value = value;
         if (register && !values.Contains(value)) values.Add(value);

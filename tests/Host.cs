@@ -46,6 +46,8 @@ static class Host
         Input.SetKeysDown();
     }
 
+    public static Creature NewCreature(RainWorldGame game) => new(new AbstractCreature(game.world), game.world);
+
     public static RoomCamera.SpriteLeaser Leaser(this RainWorldGame game, object drawable) =>
         game.cameras[0].spriteLeasers.First(leaser => leaser.drawableObject == drawable);
 

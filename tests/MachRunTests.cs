@@ -6,8 +6,6 @@ namespace Peppino.Tests;
 
 public class MachRunTests
 {
-    static Creature NewCreature(RainWorldGame game) => new(new AbstractCreature(game.world), game.world);
-
     static string LastSound(Player player) => player.room.soundsPlayed.Last().value;
 
     [Fact]
@@ -134,7 +132,7 @@ public class MachRunTests
         game.Run(46, x: 1, pckp: true);
         game.Run(1, x: 1, y: -1, pckp: true, ground: false);
         game.Run(1, x: 1);
-        var creature = NewCreature(game);
+        var creature = Host.NewCreature(game);
         player.Collide(creature, 0, 0);
 
         Assert.Equal(45 * 7, creature.stun);
@@ -159,13 +157,13 @@ public class MachRunTests
     public void DashingIntoALivingCreatureHitsItWithTheStagesDamageOncePerCooldown()
     {
         var (game, player) = Host.Start();
-        var atRest = NewCreature(game);
+        var atRest = Host.NewCreature(game);
         game.Run(1, x: 1, pckp: true);
         player.Collide(atRest, 0, 0);
         Assert.Equal((1f, 0), (atRest.health, atRest.stun));
 
         game.Run(90, x: 1, pckp: true);
-        var (target, next) = (NewCreature(game), NewCreature(game));
+        var (target, next) = (Host.NewCreature(game), Host.NewCreature(game));
         player.Collide(target, 0, 0);
         player.Collide(next, 0, 0);
         Assert.Equal((150, true, "KillEnemyMach", 0), (target.stun, target.dead, LastSound(player), next.stun));

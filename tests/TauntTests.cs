@@ -6,8 +6,6 @@ namespace Peppino.Tests;
 
 public class TauntTests
 {
-    static Creature NewCreature(RainWorldGame game) => new(new AbstractCreature(game.world), game.world);
-
     static int TimesPlayed(Player player, string sound) => player.room.soundsPlayed.Count(played => played.value == sound);
 
     /// <summary>Starts a taunt: a press of C after frames without one.</summary>
@@ -60,7 +58,7 @@ public class TauntTests
     {
         var (game, player) = Host.Start();
         var cat = player.GetCat();
-        var attacker = NewCreature(game);
+        var attacker = Host.NewCreature(game);
         Taunt(game);
         game.Run(10);
         player.Violence(attacker.mainBodyChunk, new Vector2(3f, 0f), player.mainBodyChunk, null, Creature.DamageType.Blunt, 0.5f, 20f);
@@ -83,7 +81,7 @@ public class TauntTests
     public void NoHitLandsLaterInATauntAndHitsLandOutsideOne()
     {
         var (game, player) = Host.Start();
-        var attacker = NewCreature(game);
+        var attacker = Host.NewCreature(game);
         Taunt(game);
         game.Run(11);
         player.Violence(attacker.mainBodyChunk, null, player.mainBodyChunk, null, Creature.DamageType.Blunt, 0.5f, 20f);
