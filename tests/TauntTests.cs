@@ -68,6 +68,8 @@ public class TauntTests
         Assert.Equal((-7f, 27.5f), (player.mainBodyChunk.vel.x, player.mainBodyChunk.vel.y));
         Assert.InRange(player.room.updateList.OfType<Spark>().Count(), 5, 8);
         Assert.Equal("PTParry", player.room.soundsPlayed.Last().value);
+        game.Run(1);
+        Assert.Equal(-7f, player.mainBodyChunk.vel.x);
 
         var weapon = new Weapon();
         weapon.firstChunk.vel = new Vector2(10f, 0f);

@@ -89,9 +89,9 @@ namespace Peppino
 
                             if (success) {
                                 u.GetCat().taunting = false;
-                                // Setting the counter to 16 makes Player_Taunt end the taunt on
-                                // its next tick and restore the saved velocity.
-                                u.GetCat().tauntCounter = 16;
+                                // Resetting the counter ends the taunt here, so Player_Taunt does
+                                // not pin the player or restore the saved velocity over the knockback.
+                                u.GetCat().tauntCounter = 0;
                                 u.GetCat().speedIndex = 0;
                                 u.GetCat().runningCounter = 0;
                                 // Knocks the player up and away from the facing direction;
