@@ -21,7 +21,9 @@ public class WorldAndMenuTests
         Assert.Equal(new[] { "hi_bg", "hi_title" }, sprites.Select(sprite => sprite.element.name));
         Assert.All(sprites, sprite => Assert.Same(game.cameras[0].ReturnFContainer("HUD2"), sprite.container));
 
-        game.Run(60);
+        game.Run(5);
+        Assert.All(sprites, sprite => Assert.Equal(1f / 3f, sprite.alpha, 3));
+        game.Run(55);
         Vector2 centre = game.rainWorld.screenSize * 0.5f, shake = sprites[1].GetPosition() - centre;
         Assert.Equal(centre, sprites[0].GetPosition());
         Assert.Equal(2.75, Math.Sqrt(shake.x * shake.x + shake.y * shake.y), 3);

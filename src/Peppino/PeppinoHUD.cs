@@ -109,8 +109,8 @@ public class TutorialPT : CosmeticSprite
             }
             if (lifetime > 110)
             {
-                // Lifetime 125 gives (125-95)/15 = 2, clamped to 0; at 110 it is 1.
-                spr.alpha = Mathf.Lerp(1, 0, (lifetime - 95) / 15f);
+                // Alpha rises from 0 to 1 as lifetime goes from 125 to 110.
+                spr.alpha = Mathf.Lerp(1, 0, (lifetime - 110) / 15f);
                 continue;
             }
             spr.alpha = 1;

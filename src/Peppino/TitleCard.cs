@@ -55,7 +55,7 @@ public class TitleCard : CosmeticSprite
                 sprite.alpha = Mathf.Lerp(0f, 1f, lifetime / 15f);
             } else if (lifetime > 110 )
             {
-                sprite.alpha = Mathf.Lerp(1, 0f, (lifetime - 95) / 15f);
+                sprite.alpha = Mathf.Lerp(1, 0f, (lifetime - 110) / 15f);
             }
             else sprite.alpha = 1f;
         }
