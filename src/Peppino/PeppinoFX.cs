@@ -91,6 +91,10 @@ public class MachFX : CosmeticSprite
                 sLeaser.sprites[i].SetPosition(pos - oldpos);
             }
         }
+        else
+        {
+            sLeaser.sprites[0].SetPosition(pos - camPos);
+        }
 
         base.DrawSprites(sLeaser, rCam, timeStacker, camPos);
     }

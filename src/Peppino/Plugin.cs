@@ -494,6 +494,7 @@ namespace Peppino
                         }
                     } else if (cat.turning) {
                         cat.turningCounter++;
+                        float exitFac = self.slugcatStats.runspeedFac;
                         self.slugcatStats.runspeedFac = 0;
                         self.slideCounter = 0;
                         self.wantToJump = 0;
@@ -511,12 +512,11 @@ namespace Peppino
                         // Lerps from the main chunk's already updated velocity, not this chunk's
                         // own, so both chunks are pulled together.
                         ysBody.vel.x = Mathf.Lerp(mainBody.vel.x, num, 0.1f);
-                        // The turn ends only after 20 ticks and on the ground; runspeedFac was
-                        // zeroed above, so this boost adds nothing unless another hook changes it
-                        // first.
+                        // The turn ends only after 20 ticks and on the ground, with a boost
+                        // scaled by the run speed this tick had before the skid zeroed it.
                         if (cat.turningCounter > 20 && self.canJump > 0) {
-                            mainBody.vel.x += self.input[0].analogueDir.x * 22.5f * self.slugcatStats.runspeedFac;
-                            ysBody.vel.x += self.input[0].analogueDir.x * 22.5f * self.slugcatStats.runspeedFac;
+                            mainBody.vel.x += self.input[0].analogueDir.x * 22.5f * exitFac;
+                            ysBody.vel.x += self.input[0].analogueDir.x * 22.5f * exitFac;
                             // turnframes blocks a new turn from triggering for the next 3 dashing
                             // ticks.
                             cat.turnframes = 3;

@@ -20,7 +20,7 @@ public static class PeppinoClass
         /// <summary>
         /// Sprite names indexed by speedIndex; valid indices are 0 to 4.
         /// </summary>
-        public string[] speedStages = new string[] { "Mach_0", "March_1", "Mach_2", "Mach_3", "Mach_4" };
+        public string[] speedStages = new string[] { "Mach_0", "Mach_1", "Mach_2", "Mach_3", "Mach_4" };
         //Running
         public int runningCounter;
         public int speedIndex;
