@@ -57,28 +57,28 @@ namespace Peppino
         private void Player_TauntParry(On.Creature.orig_Violence orig, Creature self, BodyChunk source, Vector2? directionAndMomentum, BodyChunk hitChunk, PhysicalObject.Appendage.Pos hitAppendage, Creature.DamageType type, float damage, float stunBonus)
         {
             if (self is Player) {
-                Player u = self as Player;
-                if (u.GetCat().IsYourSlugcat) {
-                    if (u.GetCat().taunting) {
+                Player player = self as Player;
+                if (player.GetCat().IsYourSlugcat) {
+                    if (player.GetCat().taunting) {
                         bool success = false;
                         // A parry only counts in the first 11 ticks of a taunt (tauntCounter
                         // 1..11); later hits during the taunt are swallowed entirely because of
                         // the return below.
-                        if (u.GetCat().tauntCounter < 12) {
+                        if (player.GetCat().tauntCounter < 12) {
                             if (source != null && source.owner != null) {
                                 if (source.owner is Creature) {
-                                    Creature a = source.owner as Creature;
+                                    Creature attacker = source.owner as Creature;
                                     // Reflects the hit back at the attacker with the incoming
                                     // direction negated; a null directionAndMomentum stays null
                                     // after negation. Damage 999 plus a stun of 250 + 2*stunBonus
                                     // is meant to end the attacker outright.
-                                    a.Violence(self.mainBodyChunk, -directionAndMomentum, source, hitAppendage, Creature.DamageType.Blunt, 999f, 250 + stunBonus * 2);
+                                    attacker.Violence(self.mainBodyChunk, -directionAndMomentum, source, hitAppendage, Creature.DamageType.Blunt, 999f, 250 + stunBonus * 2);
                                     success = true;
                                 } else if (source.owner is Weapon) {
-                                    Weapon a = source.owner as Weapon;
+                                    Weapon weapon = source.owner as Weapon;
                                     // Sends the weapon back along its reversed velocity, now owned
                                     // by this player, so it hits whatever threw it.
-                                    a.Shoot(u, a.firstChunk.pos, -a.firstChunk.vel, 3f, true);
+                                    weapon.Shoot(player, weapon.firstChunk.pos, -weapon.firstChunk.vel, 3f, true);
                                     success = true;
                                 } else {
                                     orig(self, source, directionAndMomentum, hitChunk, hitAppendage, type, damage, stunBonus);
@@ -88,21 +88,21 @@ namespace Peppino
                             }
 
                             if (success) {
-                                u.GetCat().taunting = false;
+                                player.GetCat().taunting = false;
                                 // Resetting the counter ends the taunt here, so Player_Taunt does
                                 // not pin the player or restore the saved velocity over the knockback.
-                                u.GetCat().tauntCounter = 0;
-                                u.GetCat().speedIndex = 0;
-                                u.GetCat().runningCounter = 0;
+                                player.GetCat().tauntCounter = 0;
+                                player.GetCat().speedIndex = 0;
+                                player.GetCat().runningCounter = 0;
                                 // Knocks the player up and away from the facing direction;
                                 // ThrowDirection is +1 or -1, giving 7 units of horizontal push
                                 // against 27.5 upward.
-                                self.mainBodyChunk.vel += new Vector2(-u.ThrowDirection * 7, 27.5f);
-                                u.animation = Player.AnimationIndex.Flip;
+                                self.mainBodyChunk.vel += new Vector2(-player.ThrowDirection * 7, 27.5f);
+                                player.animation = Player.AnimationIndex.Flip;
                                 // Random.Range is re-evaluated on each loop test, so the spark
                                 // count varies but is always between 5 and 8.
                                 for (int i = 0; i < Random.Range(5, 9); i++) {
-                                    u.room.AddObject(new Spark(source.pos, Custom.RNV() * 4, Color.white, null, 120, 240));
+                                    player.room.AddObject(new Spark(source.pos, Custom.RNV() * 4, Color.white, null, 120, 240));
                                 }
 
                                 self.room.PlaySound(parry, self.mainBodyChunk, false, 0.4f, 1f + Random.value / 10f);
@@ -359,8 +359,8 @@ namespace Peppino
                 {
                     if (cat.attackcooldown <= 0)
                     {
-                        Creature Creature = otherObject as Creature;
-                        if (!Creature.dead)
+                        Creature creature = otherObject as Creature;
+                        if (!creature.dead)
                         {
                             cat.attackcooldown = 15;
                             self.room.ScreenMovement(null, self.mainBodyChunk.vel, 1.5f);
@@ -369,13 +369,13 @@ namespace Peppino
                             switch (cat.speedIndex)
                             {
                                 case 1:
-                                    Creature.Violence(self.bodyChunks[myChunk], new Vector2(self.mainBodyChunk.vel.x * 1.5f, 15f), ((PhysicalObject)Creature).bodyChunks[otherChunk], (PhysicalObject.Appendage.Pos)null, Creature.DamageType.Blunt, 0.01f, 65f);
+                                    creature.Violence(self.bodyChunks[myChunk], new Vector2(self.mainBodyChunk.vel.x * 1.5f, 15f), creature.bodyChunks[otherChunk], null, Creature.DamageType.Blunt, 0.01f, 65f);
                                     break;
                                 case 2:
-                                    Creature.Violence(self.bodyChunks[myChunk], new Vector2(self.mainBodyChunk.vel.x * 3f, 95f), ((PhysicalObject)Creature).bodyChunks[otherChunk], (PhysicalObject.Appendage.Pos)null, Creature.DamageType.Blunt, 1.25f, 150f);
+                                    creature.Violence(self.bodyChunks[myChunk], new Vector2(self.mainBodyChunk.vel.x * 3f, 95f), creature.bodyChunks[otherChunk], null, Creature.DamageType.Blunt, 1.25f, 150f);
                                     break;
                                 case 3:
-                                    Creature.Violence(self.bodyChunks[myChunk], new Vector2(self.mainBodyChunk.vel.x * 8f, 95f), ((PhysicalObject)Creature).bodyChunks[otherChunk], (PhysicalObject.Appendage.Pos)null, Creature.DamageType.Blunt, 3f, 360f);
+                                    creature.Violence(self.bodyChunks[myChunk], new Vector2(self.mainBodyChunk.vel.x * 8f, 95f), creature.bodyChunks[otherChunk], null, Creature.DamageType.Blunt, 3f, 360f);
                                     break;
                                 default:
                                     break;
@@ -388,14 +388,14 @@ namespace Peppino
                     }
                 } else if (otherObject is Creature && cat.groundslamming) {
                     if (cat.attackcooldown <= 0) {
-                        Creature Creature = otherObject as Creature;
-                        if (!Creature.dead) {
+                        Creature creature = otherObject as Creature;
+                        if (!creature.dead) {
                             // Slam damage scales with the downward speed; at the slam speed of
                             // -17.5 this is 7.
-                            float yysped = -self.mainBodyChunk.vel.y / 2.5f;
+                            float slamPower = -self.mainBodyChunk.vel.y / 2.5f;
                             cat.attackcooldown = 15;
                             self.room.ScreenMovement(null, self.mainBodyChunk.vel, 1.5f);
-                            Creature.Violence(self.bodyChunks[myChunk], new Vector2(self.mainBodyChunk.vel.x * 1.5f, 15f), ((PhysicalObject)Creature).bodyChunks[otherChunk], (PhysicalObject.Appendage.Pos)null, Creature.DamageType.Blunt, 0.65f * yysped, 45f * yysped);
+                            creature.Violence(self.bodyChunks[myChunk], new Vector2(self.mainBodyChunk.vel.x * 1.5f, 15f), creature.bodyChunks[otherChunk], null, Creature.DamageType.Blunt, 0.65f * slamPower, 45f * slamPower);
                             if (cat.speedIndex > 1) {
                                 self.room.PlaySound(Plugin.machkill, self.mainBodyChunk);
                             }
@@ -503,20 +503,20 @@ namespace Peppino
                         }
                         float dashTarget = -1.5f;
                         // With dashTarget -1.5 and slideDirection 1 (non-pup): -5.25 - 0.8 =
-                        // -6.05, so the skid pushes the main chunk toward +6.05 and the other
+                        // -6.05, so the skid pushes the lower chunk toward +6.05 and the upper
                         // chunk toward -6.05.
-                        float num = (dashTarget * 3.5f) * self.slideDirection - self.slideDirection * (dashTarget < 0f ? 0.8f : 0.5f) * (self.isSlugpup ? 0.25f : 1f);
-                        var mainBody = self.bodyChunks[1];
-                        var ysBody = self.bodyChunks[0];
-                        mainBody.vel.x = Mathf.Lerp(mainBody.vel.x, -num, 0.1f);
-                        // Lerps from the main chunk's already updated velocity, not this chunk's
+                        float skidSpeed = (dashTarget * 3.5f) * self.slideDirection - self.slideDirection * (dashTarget < 0f ? 0.8f : 0.5f) * (self.isSlugpup ? 0.25f : 1f);
+                        var lowerBody = self.bodyChunks[1];
+                        var upperBody = self.bodyChunks[0];
+                        lowerBody.vel.x = Mathf.Lerp(lowerBody.vel.x, -skidSpeed, 0.1f);
+                        // Lerps from the lower chunk's already updated velocity, not this chunk's
                         // own, so both chunks are pulled together.
-                        ysBody.vel.x = Mathf.Lerp(mainBody.vel.x, num, 0.1f);
+                        upperBody.vel.x = Mathf.Lerp(lowerBody.vel.x, skidSpeed, 0.1f);
                         // The turn ends only after 20 ticks and on the ground, with a boost
                         // scaled by the run speed this tick had before the skid zeroed it.
                         if (cat.turningCounter > 20 && self.canJump > 0) {
-                            mainBody.vel.x += self.input[0].analogueDir.x * 22.5f * exitFac;
-                            ysBody.vel.x += self.input[0].analogueDir.x * 22.5f * exitFac;
+                            lowerBody.vel.x += self.input[0].analogueDir.x * 22.5f * exitFac;
+                            upperBody.vel.x += self.input[0].analogueDir.x * 22.5f * exitFac;
                             // turnframes blocks a new turn from triggering for the next 3 dashing
                             // ticks.
                             cat.turnframes = 3;
@@ -576,11 +576,11 @@ namespace Peppino
                             cat.runningTick = 0;
                         } else cat.runningTick ++;
 
-                        int MaxTick;
+                        int maxTick;
                         switch (cat.speedIndex) {
-                            case 2: MaxTick = 135; break;
-                            case 3: MaxTick = 300; break;
-                            default: MaxTick = 45; break;
+                            case 2: maxTick = 135; break;
+                            case 3: maxTick = 300; break;
+                            default: maxTick = 45; break;
                         }
 
                         if (cat.speedIndex > 0) {
@@ -591,11 +591,11 @@ namespace Peppino
                         if (self.animation != Player.AnimationIndex.CorridorTurn) {
                             // Speed levels up only on the ground, after 45, 135 or 300 ticks at
                             // speeds 1, 2 and 3; speed 3 is the cap.
-                            if (cat.runningCounter >= MaxTick && cat.speedIndex < 3 && self.canJump > 0) {
+                            if (cat.runningCounter >= maxTick && cat.speedIndex < 3 && self.canJump > 0) {
                                 cat.speedIndex ++;
                                 cat.runningCounter = 0;
                             } 
-                            if (cat.runningCounter < MaxTick && self.standing) cat.runningCounter++;
+                            if (cat.runningCounter < maxTick && self.standing) cat.runningCounter++;
                             else if (!self.standing && cat.runningCounter > 25) cat.runningCounter--;
                         } else {
                             // A corridor turn caps speed at 2 and restarts the ramp.
@@ -630,9 +630,9 @@ namespace Peppino
                             cat.speedIndex = 2;
                             self.slugcatStats.runspeedFac = 1.85f;
                             if (!self.input[0].jmp)
-                                self.mainBodyChunk.vel = new Vector2(((self.input[0].analogueDir.x) * 10) * self.slugcatStats.runspeedFac, 3f);
+                                self.mainBodyChunk.vel = new Vector2(self.input[0].analogueDir.x * 10 * self.slugcatStats.runspeedFac, 3f);
                             else
-                                self.mainBodyChunk.vel = new Vector2(((self.input[0].analogueDir.x) * 10) * self.slugcatStats.runspeedFac, 12.5f);
+                                self.mainBodyChunk.vel = new Vector2(self.input[0].analogueDir.x * 10 * self.slugcatStats.runspeedFac, 12.5f);
                             self.dynamicRunSpeed[0] = 4.2f * self.slugcatStats.runspeedFac;
                             self.dynamicRunSpeed[1] = 4f * self.slugcatStats.runspeedFac;
                         } else
