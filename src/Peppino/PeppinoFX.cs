@@ -7,7 +7,7 @@ public class MachFX : CosmeticSprite
 {
     public int lifetime;
     FSprite[] chunks = null;
-    Vector2[] chunkpositions;
+    Vector2[] chunkOffsets;
     Vector2 lastCamPos;
     public Color[] colors = { Color.red, Color.green };
     /// <summary>
@@ -22,12 +22,12 @@ public class MachFX : CosmeticSprite
         if (sleaser != null)
         {
             chunks = new FSprite[sleaser.sprites.Length];
-            chunkpositions = new Vector2[sleaser.sprites.Length];
+            chunkOffsets = new Vector2[sleaser.sprites.Length];
             for (int i = 0; i < sleaser.sprites.Length; i++)
             {
                 Vector2 oldpos = sleaser.sprites[i].GetPosition();
                 chunks[i] = sleaser.sprites[i];
-                chunkpositions[i] = this.pos - oldpos;
+                chunkOffsets[i] = this.pos - oldpos;
             }
         }
         // Updates 7 to 0 count down, so the effect lives eight ticks before Destroy.
@@ -85,10 +85,10 @@ public class MachFX : CosmeticSprite
                 // Stops positioning the rest of the sprites at the first missing one, not just
                 // skipping it.
                 if (chunks[i] == null || sLeaser.sprites[i] == null) return;
-                Vector2 oldpos = chunkpositions[i];
+                Vector2 offset = chunkOffsets[i];
                 // Reapplies the stored offset: pos minus (pos at creation minus sprite position)
                 // restores the original spot.
-                sLeaser.sprites[i].SetPosition(pos - oldpos);
+                sLeaser.sprites[i].SetPosition(pos - offset);
             }
         }
         else
@@ -120,13 +120,13 @@ public class TauntFakePlayer : CosmeticSprite
     {
         string[] npcTaunts = { "Happy", "Death", "ThumbsUp", "InanimateInsanity", "baba", "breakdance", "dab", "ballcat", "pepperman", "phat", "BLOB" };
         // The taunt sprite name is chosen once at sprite creation, for example "Taunt_dab".
-        string data = npcTaunts[UnityEngine.Random.Range(0, npcTaunts.Length)];
+        string tauntName = npcTaunts[UnityEngine.Random.Range(0, npcTaunts.Length)];
         sLeaser.sprites = new FSprite[2];
 
         sLeaser.sprites[0] = new FSprite("TauntFX");
         sLeaser.sprites[0].scale = 0.75f;
 
-        sLeaser.sprites[1] = new FSprite("Taunt_" + data);
+        sLeaser.sprites[1] = new FSprite("Taunt_" + tauntName);
         sLeaser.sprites[1].color = color1;
 
         AddToContainer(sLeaser, rCam, rCam.ReturnFContainer("Items"));

@@ -61,11 +61,11 @@ public class Tut_PT_RoomScript : UpdatableAndDeletable
 }
 public class TutorialPT : CosmeticSprite
 {
-    string titlecardName = "outskirts";
+    string tutorialName = "outskirts";
     int index = 0;
-    public TutorialPT(string tutoralName, int tutorialIndex)
+    public TutorialPT(string tutorialName, int tutorialIndex)
     {
-        titlecardName = tutoralName;
+        this.tutorialName = tutorialName;
         index = tutorialIndex;
 
     }
@@ -86,7 +86,7 @@ public class TutorialPT : CosmeticSprite
     public override void InitiateSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam)
     {
         sLeaser.sprites = new FSprite[1];
-        sLeaser.sprites[0] = new FSprite(titlecardName + "_" + index.ToString());
+        sLeaser.sprites[0] = new FSprite(tutorialName + "_" + index.ToString());
 
 
         AddToContainer(sLeaser, rCam, rCam.ReturnFContainer("HUD"));
@@ -95,9 +95,9 @@ public class TutorialPT : CosmeticSprite
     public override void DrawSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, float timeStacker, Vector2 camPos)
     {
         // A small random offset each frame makes the card shake around the screen centre.
-        Vector2 b = Custom.RNV() * 0.5f;
-        Vector2 a = new(rCam.room.game.rainWorld.screenSize.x / 2 + b.x, rCam.room.game.rainWorld.screenSize.y / 2 + b.y);
-        sLeaser.sprites[0].SetPosition(a);
+        Vector2 shake = Custom.RNV() * 0.5f;
+        Vector2 position = new(rCam.room.game.rainWorld.screenSize.x / 2 + shake.x, rCam.room.game.rainWorld.screenSize.y / 2 + shake.y);
+        sLeaser.sprites[0].SetPosition(position);
 
         foreach (FSprite spr in sLeaser.sprites)
         {

@@ -68,9 +68,7 @@ internal class PeppinoMenu
                 }
                 else if (obj is InteractiveMenuScene menuScene)
                 {
-                    {
-                        menuScene.Hide();
-                    }
+                    menuScene.Hide();
                 }
             }
             // Replacement art is added only when both stock title pieces exist, so they are never

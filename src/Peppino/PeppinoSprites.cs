@@ -18,9 +18,9 @@ internal class PeppinoSprites
 
     }
 
-    private static void PlayerGraphics_AddToContainer(On.PlayerGraphics.orig_AddToContainer orig, PlayerGraphics self, RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, FContainer newContatiner)
+    private static void PlayerGraphics_AddToContainer(On.PlayerGraphics.orig_AddToContainer orig, PlayerGraphics self, RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, FContainer newContainer)
     {
-        orig(self, sLeaser, rCam, newContatiner);
+        orig(self, sLeaser, rCam, newContainer);
         if (self.player != null)
         {
             if (self.player.slugcatStats.name.value == "Italian")
@@ -32,7 +32,7 @@ internal class PeppinoSprites
                 // Midground and placed behind the body sprite 0.
                 fcforeground.RemoveChild(sLeaser.sprites[sLeaser.sprites.Length - 1]);
                 fcmidground.AddChild(sLeaser.sprites[sLeaser.sprites.Length - 1]);
-                sLeaser.sprites[sLeaser.sprites.Length - 1].MoveBehindOtherNode((sLeaser.sprites[0]));
+                sLeaser.sprites[sLeaser.sprites.Length - 1].MoveBehindOtherNode(sLeaser.sprites[0]);
             }
         }
     }

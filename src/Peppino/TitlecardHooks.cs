@@ -4,7 +4,7 @@ namespace Peppino;
 
 public class TitlecardHooks
 {
-    private static Dictionary<string, SoundID> Titlecards;
+    private static Dictionary<string, SoundID> titlecardSounds;
 
     private static string lastknownworldName;
 
@@ -15,7 +15,7 @@ public class TitlecardHooks
 
     public static void LoadTitlecardMusic()
     {
-        Titlecards = new Dictionary<string, SoundID>
+        titlecardSounds = new Dictionary<string, SoundID>
         {
             {
                 "Title_HI",
@@ -76,15 +76,15 @@ public class TitlecardHooks
         }
         
         // The key is built from the uppercased region name, so "hi" looks up "Title_HI".
-        // LoadTitlecardMusic must have run first, or Titlecards is null and this throws.
-        if(Titlecards.TryGetValue("Title_" + self.room.world.name.ToUpper(), out SoundID titlecardSound) && titlecardSound != null)
+        // LoadTitlecardMusic must have run first, or titlecardSounds is null and this throws.
+        if(titlecardSounds.TryGetValue("Title_" + self.room.world.name.ToUpper(), out SoundID titlecardSound) && titlecardSound != null)
         {
             self.room.PlaySound(titlecardSound, 0f, 1.5f, 1f);
         } else
         {
             // Regions without their own jingle fall back to the SU jingle, so that entry must stay
             // in the dictionary.
-            self.room.PlaySound(Titlecards["Title_SU"], 0f, 1.5f, 1f);
+            self.room.PlaySound(titlecardSounds["Title_SU"], 0f, 1.5f, 1f);
         }
         self.room.AddObject(new TitleCard(titlecardName));
     }
